@@ -1,0 +1,54 @@
+using UnityEngine;
+
+public class PowerUp : MonoBehaviour {
+
+	public int PowerUpType;
+
+	//SonidoCogePowerup//
+	public AudioSource MySource;
+	//FinSonidoCogePowerup//
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+
+
+	
+		//Para animar los powerups//
+		if(transform.animation!=null)
+			{
+				if(!transform.animation.isPlaying)
+				{
+					transform.animation.Play();
+				}
+			}
+		else 
+		{
+			//Rota mientras estan en su lugar si no tienen animacion//
+			transform.Rotate(0.0f,30.0f * Time.deltaTime,0.0f);
+		}
+	}
+	
+	void OnTriggerEnter(Collider other)
+	{
+		if(other.transform.name == "Corredor")
+		{
+
+			//reproducir sonido de recolectar y de vida//
+			other.gameObject.GetComponent<PlayerMovement>().AddPowerUp(PowerUpType);
+			// Sound plays on this object, which is switched off on the next line; the sound may be
+			// cut short.
+			MySource.Play();
+			//fin reproducir sonido de recolectar y de vida//
+
+			gameObject.SetActive(false);
+			
+		}
+
+
+	}
+}
