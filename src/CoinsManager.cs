@@ -88,7 +88,7 @@ public class CoinsManager : MonoBehaviour {
 		// unit step.
 		NextPos.z += CoinToCreate.transform.localScale.z + 3.0f;
 		// Turns the coin back on when it is recycled.
-		CoinToCreate.gameObject.SetActive(true);
+		CoinToCreate.transform.GetChild(0).gameObject.SetActive(true);
 		CoinsQueue.Enqueue(CoinToCreate);
 	}
 		

@@ -180,6 +180,7 @@ public class PlayerMovement : MonoBehaviour {
 
 			case 1://SPEED UP
 				AcumulatedSpeedUp +=1;
+				bActiveTimer = true;
 				break;
 
 			case 2://INNMUNITY

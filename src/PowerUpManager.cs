@@ -22,9 +22,7 @@ public class PowerUpManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		// Random.Range with ints leaves out the upper bound, so the last entry of PowerupList is
-		// never picked.
-		RandomPu = Random.Range(0,PowerupList.Count - 1);
+		RandomPu = Random.Range(0,PowerupList.Count);
 		CurrentPus = new Queue<GameObject>();
 
 	}
@@ -51,7 +49,7 @@ public class PowerUpManager : MonoBehaviour {
 		Selec[2] = 0.9f;
 		int Select = Random.Range(0,3);
 
-		RandomPu = Random.Range(0,PowerupList.Count - 1);
+		RandomPu = Random.Range(0,PowerupList.Count);
 
 
 		// SpawnChance is a percentage; 25 means roughly one floor piece in four gets a power-up.
