@@ -22,10 +22,10 @@ namespace UnityEngine
 		public static readonly HashSet<KeyCode> Keys = new HashSet<KeyCode>();
 		public static Vector3? Click;
 		public static bool QuitCalled;
-		public static int Frames;
 
 		internal static readonly List<Object> Destroyed = new List<Object>();
 		internal static int NextLevel = -1;
+		internal static int Frames;
 		static readonly List<(MonoBehaviour owner, IEnumerator body, float until)> Routines = new List<(MonoBehaviour, IEnumerator, float)>();
 		static readonly HashSet<(BoxCollider, BoxCollider)> Touching = new HashSet<(BoxCollider, BoxCollider)>();
 
