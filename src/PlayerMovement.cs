@@ -63,7 +63,7 @@ public class PlayerMovement : MonoBehaviour {
 		{
 			Application.LoadLevel("Menu");
 		}
-		else if(bLevelKiller && !bInmunity)
+		else if(bLevelKiller && bInmunity)
 		{
 			bLevelKiller = false;
 		}

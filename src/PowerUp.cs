@@ -40,9 +40,8 @@ public class PowerUp : MonoBehaviour {
 
 			//reproducir sonido de recolectar y de vida//
 			other.gameObject.GetComponent<PlayerMovement>().AddPowerUp(PowerUpType);
-			// Sound plays on this object, which is switched off on the next line; the sound may be
-			// cut short.
-			MySource.Play();
+			// Sound plays from its own object at this point, as this one is switched off on the next line.
+			AudioSource.PlayClipAtPoint(MySource.clip, transform.position);
 			//fin reproducir sonido de recolectar y de vida//
 
 			gameObject.SetActive(false);

@@ -247,7 +247,7 @@ public class GameTests
 		turning.transform.position = runner.transform.position;
 		Engine.Frame();
 		Assert.False(turning.activeInHierarchy);
-		Assert.True(turning.GetComponent<AudioSource>().isPlaying);
+		Assert.True(Named("One shot audio").Single().GetComponent<AudioSource>().isPlaying);
 		Assert.Equal(6, runner.Acceleration);
 	}
 

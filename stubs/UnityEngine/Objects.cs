@@ -225,6 +225,16 @@ namespace UnityEngine
 		{
 			isPlaying = true;
 		}
+
+		/// <summary>Plays the clip on a new object at that point; the object stays in the level.</summary>
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+		{
+			GameObject player = new GameObject("One shot audio");
+			player.transform.position = position;
+			player.AddComponent<AudioSource>().clip = clip;
+			player.GetComponent<AudioSource>().Play();
+			Engine.Add(player);
+		}
 	}
 
 	public class Animation : Component
