@@ -42,13 +42,13 @@ public class FloorManager : MonoBehaviour {
 	private GameObject Actual_Space;
 
 	public float TiempoParaSpawnDeAnimo;
-	private int SpanerToCreate; //ESTADO DE ANIMO QUE SE VA A CREAR EN LA MONEDA DANDOLA UN CAMBIO DE ESTADO DE ANIMO
+	private int MoodChangerToCreate; //ESTADO DE ANIMO QUE SE VA A CREAR EN LA MONEDA DANDOLA UN CAMBIO DE ESTADO DE ANIMO
 	public PowerUpManager pu;
 
 	void Start () 
 	{
 
-		SpanerToCreate = 0;
+		MoodChangerToCreate = 0;
 		EstadoDeAnimo = Random.Range(0,3);//INICIA DE MANERA RANDOM CON UN ESTADO DE ANIMO
 		// The first mood changer comes within 10 seconds, and later ones every 10 to 29 seconds.
 		TiempoParaSpawnDeAnimo = Random.Range (0,10);
@@ -90,12 +90,12 @@ public class FloorManager : MonoBehaviour {
 		if(TiempoParaSpawnDeAnimo <= 0.0f)
 		{
 			// Picks from 0 to 2, so MoodChangers needs at least three entries.
-			SpanerToCreate = Random.Range(0,3);
+			MoodChangerToCreate = Random.Range(0,3);
 			TiempoParaSpawnDeAnimo = Random.Range (10,30);
 			
 			//INSTANCIANDO NUEVO ESTADO DE ANIMO
 			Vector3 SpawnPos = new Vector3(PlayerMovement.PlayerPosition.x,PlayerMovement.PlayerPosition.y,PlayerMovement.PlayerPosition.z + 15.0f);
-			GameObject create = Instantiate( MoodChangers[SpanerToCreate],SpawnPos,Quaternion.identity) as GameObject;
+			GameObject create = Instantiate( MoodChangers[MoodChangerToCreate],SpawnPos,Quaternion.identity) as GameObject;
 
 			
 			// Named "PowerUp" and put in the power-up queue so it is destroyed the same way once
@@ -145,7 +145,7 @@ public class FloorManager : MonoBehaviour {
 			// The step is the collider size, not the scale, so colliders must match the piece's
 			// length.
 			NextPos.z += Box.size.z;
-			pu.SwpanPowerUp(NextPos.z,MyObject.transform.position.z);
+			pu.SpawnPowerUp(NextPos.z,MyObject.transform.position.z);
 			Feliz_objectQueue.Enqueue(MyObject);
 			Actual_Space = MyObject;
 			
@@ -166,7 +166,7 @@ public class FloorManager : MonoBehaviour {
 			Box = MyObject.GetComponent<BoxCollider>();
 
 			NextPos.z += Box.size.z;
-			pu.SwpanPowerUp(NextPos.z,MyObject.transform.position.z);
+			pu.SpawnPowerUp(NextPos.z,MyObject.transform.position.z);
 			Triste_objectQueue.Enqueue(MyObject);
 			Actual_Space = MyObject;
 
@@ -187,7 +187,7 @@ public class FloorManager : MonoBehaviour {
 			Box = MyObject.GetComponent<BoxCollider>();
 
 			NextPos.z += Box.size.z;
-			pu.SwpanPowerUp(NextPos.z,MyObject.transform.position.z);
+			pu.SpawnPowerUp(NextPos.z,MyObject.transform.position.z);
 			Enojada_objectQueue.Enqueue(MyObject);
 			Actual_Space = MyObject;
 
@@ -217,7 +217,7 @@ public class FloorManager : MonoBehaviour {
 
 			Box = MyObject.GetComponent<BoxCollider>();
 
-			pu.SwpanPowerUp(NextPos.z,MyObject.transform.position.z);
+			pu.SpawnPowerUp(NextPos.z,MyObject.transform.position.z);
 			Feliz_objectQueue.Enqueue(MyObject);
 			Actual_Space = MyObject;
 
@@ -239,7 +239,7 @@ public class FloorManager : MonoBehaviour {
 			Box = MyObject.GetComponent<BoxCollider>();
 			Box = MyObject.GetComponent<BoxCollider>();
 
-			pu.SwpanPowerUp(NextPos.z,MyObject.transform.position.z);
+			pu.SpawnPowerUp(NextPos.z,MyObject.transform.position.z);
 			Triste_objectQueue.Enqueue(MyObject);
 			Actual_Space = MyObject;
 
@@ -261,7 +261,7 @@ public class FloorManager : MonoBehaviour {
 			Box = MyObject.GetComponent<BoxCollider>();
 			Box = MyObject.GetComponent<BoxCollider>();
 
-			pu.SwpanPowerUp(NextPos.z,MyObject.transform.position.z);
+			pu.SpawnPowerUp(NextPos.z,MyObject.transform.position.z);
 			Enojada_objectQueue.Enqueue(MyObject);
 			Actual_Space = MyObject;
 

@@ -41,7 +41,7 @@ public class PowerUpManager : MonoBehaviour {
 		}
 	}
 
-	public void SwpanPowerUp(float zPos, float lastZpos)
+	public void SpawnPowerUp(float zPos, float lastZpos)
 	{
 		float[] Selec = new float[3];
 		Selec[0] = -0.5f;

@@ -216,10 +216,10 @@ public class GameTests
 	{
 		PlayerMovement runner = Game();
 		PowerUpManager pu = Get<PowerUpManager>();
-		pu.SwpanPowerUp(60, 30);
+		pu.SpawnPowerUp(60, 30);
 		Assert.Empty(PowerUpManager.CurrentPus);
 		pu.SpawnChance = 100;
-		pu.SwpanPowerUp(60, 30);
+		pu.SpawnPowerUp(60, 30);
 		GameObject item = PowerUpManager.CurrentPus.Single();
 		Assert.Equal("PowerUp", item.name);
 		Assert.Contains(item.transform.position.x, Lanes);
@@ -229,7 +229,7 @@ public class GameTests
 		Assert.Empty(PowerUpManager.CurrentPus);
 		Assert.DoesNotContain(item, Engine.Scene);
 		for (int i = 0; i < 200; i++)
-			pu.SwpanPowerUp(60, 30);
+			pu.SpawnPowerUp(60, 30);
 		Assert.Equal(Enumerable.Range(0, 5), PowerUpManager.CurrentPus.Select(p => p.GetComponent<PowerUp>().PowerUpType).Distinct().OrderBy(t => t));
 	}
 
