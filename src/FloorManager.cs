@@ -163,7 +163,6 @@ public class FloorManager : MonoBehaviour {
 			GameObject MyObject = Triste_objectQueue.Dequeue();
 			MyObject.transform.position = NextPos;
 			Box = MyObject.GetComponent<BoxCollider>();
-			Box = MyObject.GetComponent<BoxCollider>();
 
 			NextPos.z += Box.size.z;
 			pu.SpawnPowerUp(NextPos.z,MyObject.transform.position.z);
@@ -183,7 +182,6 @@ public class FloorManager : MonoBehaviour {
 
 			GameObject MyObject = Enojada_objectQueue.Dequeue();
 			MyObject.transform.position = NextPos;
-			Box = MyObject.GetComponent<BoxCollider>();
 			Box = MyObject.GetComponent<BoxCollider>();
 
 			NextPos.z += Box.size.z;
@@ -237,7 +235,6 @@ public class FloorManager : MonoBehaviour {
 			Actual_Space.transform.position = new Vector3(1000,0,0);
 
 			Box = MyObject.GetComponent<BoxCollider>();
-			Box = MyObject.GetComponent<BoxCollider>();
 
 			pu.SpawnPowerUp(NextPos.z,MyObject.transform.position.z);
 			Triste_objectQueue.Enqueue(MyObject);
@@ -258,7 +255,6 @@ public class FloorManager : MonoBehaviour {
 			MyObject.transform.position = Actual_Space.transform.position;
 			Actual_Space.transform.position = new Vector3(1000,0,0);
 
-			Box = MyObject.GetComponent<BoxCollider>();
 			Box = MyObject.GetComponent<BoxCollider>();
 
 			pu.SpawnPowerUp(NextPos.z,MyObject.transform.position.z);

@@ -64,7 +64,7 @@ public class PowerUpManager : MonoBehaviour {
 		create = Instantiate(PowerupList[RandomPu],SpawnPos,Quaternion.identity) as GameObject;
 
 		create.name = "PowerUp";
-		create.gameObject.SetActive(true);
+		create.SetActive(true);
 		
 
 
